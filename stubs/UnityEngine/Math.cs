@@ -127,8 +127,7 @@ namespace UnityEngine
 
         private static float Degrees(float radians)
         {
-            float degrees = radians * Mathf.Rad2Deg % 360f;
-            return degrees < 0 ? degrees + 360f : degrees;
+            return (radians * Mathf.Rad2Deg + 360f) % 360f;
         }
 
         /// <summary>Turns about Z, then X, then Y, as Unity does.</summary>
