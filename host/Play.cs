@@ -102,6 +102,15 @@ namespace Host
                 gameManager.Player.position.x, gameManager.Player.position.y, gameManager.MainCamera.position.x, gameManager.MainCamera.position.y));
             foreach (GameObject gameObject in Engine.SceneObjects)
             {
+                SpriteRenderer renderer = gameObject.GetComponent<SpriteRenderer>();
+                Vector3 position = gameObject.transform.position;
+                if (gameObject.activeInHierarchy && renderer != null && renderer.sprite != null && renderer.color.a > 0 && Math.Abs(position.y - gameManager.MainCamera.position.y) <= 5)
+                {
+                    screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} [{1}] ({2:F2}, {3:F2})", gameObject.name, renderer.sprite.name, position.x, position.y));
+                }
+            }
+            foreach (GameObject gameObject in Engine.SceneObjects)
+            {
                 if (gameObject.activeInHierarchy && gameObject.GetComponent<Text>() != null)
                 {
                     screen.AppendLine(gameObject.name + ": " + gameObject.GetComponent<Text>().text);

@@ -34,9 +34,12 @@ namespace Host
             // Clouds take turns on the left and the right wall, one cloud step (2) apart; each is
             // tall enough for its wall to be unbroken.
             GameObject clouds = Make("Clouds", null, 0, -3);
+            Sprite cloudSprite = Named<Sprite>("Cloud");
             for (int i = 0; i < 10; i++)
             {
-                Make("Cloud" + (i + 1), clouds.transform, i % 2 == 0 ? -2.4f : 2.4f, -4 + 2 * i, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().size = new Vector2(1.2f, 4.4f);
+                GameObject cloud = Make("Cloud" + (i + 1), clouds.transform, i % 2 == 0 ? -2.4f : 2.4f, -4 + 2 * i, typeof(BoxCollider2D), typeof(SpriteRenderer));
+                cloud.GetComponent<BoxCollider2D>().size = new Vector2(1.2f, 4.4f);
+                cloud.GetComponent<SpriteRenderer>().sprite = cloudSprite;
             }
             GameObject cloudExample = Make("CloudExample", null, 0, 0, typeof(BoxCollider2D));
             cloudExample.GetComponent<BoxCollider2D>().size = new Vector2(1.2f, 2);
@@ -219,6 +222,7 @@ namespace Host
         {
             GameObject enemy = Make(name, parent, x, y, components);
             enemy.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+            enemy.AddComponent<SpriteRenderer>().sprite = Named<Sprite>(name);
             return enemy;
         }
 
