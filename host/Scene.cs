@@ -24,12 +24,13 @@ namespace Host
             camera.transform.position = new Vector3(0, 0, -10);
             CameraMove cameraMove = camera.GetComponent<CameraMove>();
             cameraMove.backGround = Make("Background", null, 0, 0).transform;
-            cameraMove.upLimit = Make("UpLimit", null, 0, 10000).transform;
-            cameraMove.target = Make("Target", null, 0, 10010).transform;
+            // Above UpLimit, 2 over the camera's centre, the camera eases to the player's height.
+            cameraMove.upLimit = Make("UpLimit", camera.transform, 0, 2).transform;
 
             GameObject player = Make("Player", null, 0, -3, typeof(PlayerManager), typeof(SpriteRenderer), typeof(AudioSource), typeof(Rigidbody2D), typeof(CircleCollider2D));
             player.GetComponent<CircleCollider2D>().radius = 0.3f;
             player.GetComponent<PlayerManager>().tail = Make("Tail", player.transform, 0, -0.3f, typeof(ParticleSystem), typeof(ParticleSystemRenderer)).GetComponent<ParticleSystem>();
+            cameraMove.target = player.transform;
 
             // Clouds take turns on the left and the right wall, one cloud step (2) apart; each is
             // tall enough for its wall to be unbroken.
@@ -45,7 +46,8 @@ namespace Host
             cloudExample.GetComponent<BoxCollider2D>().size = new Vector2(1.2f, 2);
             cloudExample.SetActive(false);
             GameObject lineCloud = Line("LineCloudCollide", 2);
-            GameObject lineObstacles = Line("LineObstaclesCollide", 3);
+            // Half a block height above the player: a block comes for each half block climbed.
+            GameObject lineObstacles = Line("LineObstaclesCollide", 0);
             GameObject blockHeight = Make("BlockHeight", null, 0, 0, typeof(BoxCollider2D));
             blockHeight.GetComponent<BoxCollider2D>().size = new Vector2(4, 6);
             blockHeight.SetActive(false);

@@ -15,10 +15,11 @@ namespace Game.Tests
             {
                 Transform line = GameRun.Find("LineObstaclesCollide").transform;
                 Assert.Equal(6f, GameRun.ActiveBlocks.Single().position.y);
+                Assert.Equal(3f, line.position.y);
 
                 GameRun.Manager.Score = 7;
                 GameRun.Touch(line.position);
-                Assert.Equal(12f, line.position.y);
+                Assert.Equal(6f, line.position.y);
                 Assert.Equal(12f, GameRun.ActiveBlocks[1].position.y);
                 Assert.Equal(6f, GameRun.ActiveBlocks[0].position.y);
                 Assert.StartsWith("BlockMiddle", GameRun.ActiveBlocks[1].name);
@@ -27,13 +28,14 @@ namespace Game.Tests
                 GameRun.Touch(line.position);
                 Assert.StartsWith("BlockHard", GameRun.ActiveBlocks[2].name);
 
-                // Between the blocks, so that none goes back to the pool.
-                GameRun.Player.position = new Vector3(0, 3, 0);
-                GameRun.Manager.GetComponent<ObstaclesControl>().AddBlockOnScene();
+                // Three at most: the next two lines add none.
+                GameRun.Manager.Score = 6;
+                GameRun.Touch(line.position);
+                GameRun.Touch(line.position);
                 Assert.Equal(3, GameRun.ActiveBlocks.Count);
 
-                // Past the lowest block, it goes back to the pool as the next one comes.
-                GameRun.Manager.Score = 6;
+                // A block height above the lowest block's centre, it goes back to the pool as the
+                // next one comes.
                 GameRun.Touch(line.position);
                 Assert.Equal(new[] { 12f, 18f, 24f }, GameRun.ActiveBlocks.Select(t => t.position.y));
                 Assert.StartsWith("BlockLight", GameRun.ActiveBlocks[2].name);

@@ -184,12 +184,14 @@ namespace Game.Tests
                 GameRun.HitEnemy();
                 game.Do("wait 1", "click BtnCloseMenuRevive", "click BtnPlay");
                 Assert.Equal("0", game.Screen["TextScore"]);
-                Assert.Equal(6f, GameRun.ActiveBlocks.Single().position.y);
+                // The level starts again from where the camera is.
+                float camera = GameRun.Camera.position.y;
+                Assert.Equal(camera + 6, GameRun.ActiveBlocks.Single().position.y);
                 Assert.Equal(new Vector3(-2.4f, -4, 0), GameRun.Find("Cloud1").transform.localPosition);
-                Assert.Equal(2f, GameRun.Find("LineCloudCollide").transform.position.y);
-                Assert.Equal(6f, GameRun.Find("LineObstaclesCollide").transform.position.y);
+                Assert.Equal(camera + 2, GameRun.Find("LineCloudCollide").transform.position.y);
+                Assert.Equal(camera + 3, GameRun.Find("LineObstaclesCollide").transform.position.y);
                 Vector3 waiting = GameRun.Player.position;
-                Assert.Equal(-3f, waiting.y);
+                Assert.Equal(camera - 3, waiting.y);
                 game.Do("wait 2");
                 Assert.Equal(waiting, GameRun.Player.position);
                 game.Do("wait 1", "right", "wait 0.1");

@@ -104,6 +104,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CameraKeepsUpWithFastTaps()
+        {
+            using (GameRun game = new GameRun())
+            {
+                for (int i = 0; i < 30; i++)
+                {
+                    game.Do("right", "wait 0.1");
+                    Assert.True(GameRun.Player.position.y - GameRun.Camera.position.y <= 3);
+                }
+            }
+        }
+
+        [Fact]
         public void WrongCommandsChangeNothing()
         {
             using (GameRun game = new GameRun())
