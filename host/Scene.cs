@@ -181,7 +181,7 @@ namespace Host
 
             block = Block("Middle", 2);
             Coin(block, 0, 2);
-            Path(Enemy("EnemyPathLoop", block, -1, -1, typeof(MoveByPath)), true, -1, -1, 1, -1, 1, 1, -1, 1, -1, -1);
+            Path(Enemy("EnemyPathLoop", block, -1, -1, typeof(MoveByPath)), true, -1, -1, 1, -1, 1, 1, -1, 1);
 
             block = Block("Middle", 3);
             Coin(block, 0, 2);
@@ -202,7 +202,7 @@ namespace Host
             block = Block("Hard", 3);
             Coin(block, 1, 2);
             Around(block, -0.8f, -1.5f, 0.8f);
-            Path(Enemy("EnemyPathLoop", block, -1, 1, typeof(MoveByPath), typeof(AudioSource)), true, -1, 1, 1, 1, 0, 2.5f, -1, 1);
+            Path(Enemy("EnemyPathLoop", block, -1, 1, typeof(MoveByPath), typeof(AudioSource)), true, -1, 1, 1, 1, 0, 2.5f);
 
             foreach (KeyValuePair<string, GameObject> prefab in blocks)
             {

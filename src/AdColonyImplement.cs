@@ -42,7 +42,7 @@ namespace JumpUp
 
 		public bool IsReadyRewardedAd()
 		{
-			return (AdColony.IsVideoAvailable(this.rewardZoneId));
+			return (AdColony.IsV4VCAvailable(this.rewardZoneId));
 		}
 
 		void OnVideoFinished(bool ad_was_shown)

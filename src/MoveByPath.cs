@@ -77,9 +77,8 @@ namespace JumpUp
                     }
 
                     MoveClosedLoop();
-                    // Resets when the index reaches the last point; the move toward that point is
-                    // still finished, because targetWayPoint is kept.
-                    if (currentWayPoint == points1List.Count - 1)
+                    // Resets once the last point is reached, so the next target is the start point.
+                    if (currentWayPoint == points1List.Count)
                     {
                         currentWayPoint = 0;
                     }
@@ -122,12 +121,12 @@ namespace JumpUp
             this.transform.position = Vector3.MoveTowards(this.transform.position, targetPosition, speed * Time.deltaTime);
 
 
-            // Moving past the last point would read index Count, which is out of range; the reset
-            // in Update happens before that.
+            // Past the last point the index reaches Count, which Update resets; the target wraps
+            // to the start point.
             if (transform.position.x == targetWayPoint.transform.position.x && transform.position.y == targetWayPoint.transform.position.y)
             {
                 currentWayPoint++;
-                targetWayPoint = points1List[currentWayPoint];
+                targetWayPoint = points1List[currentWayPoint % points1List.Count];
             }
             
         }

@@ -54,9 +54,7 @@ namespace JumpUp
             gameManager = GameManager.Instance;
             if (objDirection == Direction.ToLeft)
             {
-                // If the inspector value is already negative, this makes it positive and the
-                // object moves right.
-                speedX = -speedX;  
+                speedX = -Mathf.Abs(speedX);  
             }
             else 
             {

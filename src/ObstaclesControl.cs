@@ -91,8 +91,11 @@ namespace JumpUp
                 }
                
             }
-            // If no blocks are left, minYBlock stays at float.MaxValue and the camera is sent
-            // there.
+            // If no blocks are left, one is placed above the camera first, so the camera goes to it.
+            if (blocksActive.Count == 0)
+            {
+                AddBlockOnScene();
+            }
             float minYBlock = float.MaxValue;
             for (int i = 0; i < blocksActive.Count; i++)
             {

@@ -140,6 +140,15 @@ namespace Game.Tests
                 game.Do("right", "wait 2");
                 Assert.True(game.Screen.ContainsKey("TextScoreEnd"));
             }
+            using (GameRun game = new GameRun())
+            {
+                game.Do("right");
+                GameRun.HitEnemy();
+                float died = GameRun.Player.position.y;
+                game.Do("wait 1", "click BtnReviveWatchedAd");
+                Assert.Equal(GameRun.Camera.position.y + 3, GameRun.ActiveBlocks.Single().position.y);
+                Assert.InRange(GameRun.Camera.position.y - died, 0, 6);
+            }
         }
 
         [Fact]
