@@ -53,13 +53,9 @@ namespace JumpUp
 					if (player.position.y < upLimit.position.y) {
 						nextScore = this.transform.position.y + 1;
 
-						Vector3 newPos = new Vector3 (
-					                0 * 1, nextScore * 1, this.transform.position.z
-				                );
-
 						gameObject.transform.position = new Vector3 (
 							this.transform.position.x,
-							Mathf.SmoothDamp (this.transform.position.y, newPos.y, ref this.velocity.y, smoothTimeCameraInGame),
+							Mathf.SmoothDamp (this.transform.position.y, nextScore, ref this.velocity.y, smoothTimeCameraInGame),
 							this.transform.position.z);
 					}
 				}
