@@ -99,7 +99,7 @@ namespace JumpUp
 
                 float localVolume = diffJump / 4.5f;
                 if (objAudio.enabled)
-                    objAudio.volume = 1f - localVolume * 1f;
+                    objAudio.volume = 1f - localVolume;
             }
 
             if (gameManager.IsGameOver)
