@@ -122,12 +122,10 @@ namespace JumpUp
         {
             // Loads from Resources/Prefabs/BlocksPref/<mode>.
             var dir = "Prefabs/BlocksPref/" + modeLevel;
-            Object[] result = Resources.LoadAll<GameObject>(dir);
+            GameObject[] result = Resources.LoadAll<GameObject>(dir);
             foreach (var item in result)
             {
-                GameObject obj = item as GameObject;
-                Transform block = obj.transform;
-                blockList.Add(block);
+                blockList.Add(item.transform);
             }
         }
 
@@ -138,7 +136,7 @@ namespace JumpUp
                 // Keeps the prefab name instead of the "(Clone)" name, because blocks are looked
                 // up by name.
                 string name = blockList[i].name;
-                blockList[i] = Instantiate(blockList[i], new Vector3(0, 0, blockPosZ), Quaternion.identity) as Transform;
+                blockList[i] = Instantiate(blockList[i], new Vector3(0, 0, blockPosZ), Quaternion.identity);
                 blockList[i].name = name;
                 blockList[i].parent = poolObj.transform;
                 blockList[i].gameObject.SetActive(false);
@@ -261,8 +259,6 @@ namespace JumpUp
         {
             for (int i = 0; i < blocksActive.Count; i++)
             {
-                float player = gameManager.Player.position.y;
-                float block = blocksActive[i].position.y;
                 // Removes at most one block per call: one below the player, or one more than 2.6
                 // block heights above.
                 if (gameManager.Player.position.y > blocksActive[i].position.y + blockHeight)
