@@ -135,9 +135,9 @@ namespace JumpUp
                     // Every direct child of PanelCharacters is expected to carry a Character
                     // component; a child without one adds a null entry that BtnCharacter would
                     // then dereference.
-                    foreach (var panelItem in item.transform)
+                    foreach (Transform panelItem in item.transform)
                     {
-                        characterSripts.Add((panelItem as Transform).GetComponent<Character>());
+                        characterSripts.Add(panelItem.GetComponent<Character>());
                     }
                 }
                
