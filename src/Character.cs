@@ -42,7 +42,7 @@ namespace JumpUp
 		public void Select ()
 		{
 			PlayerPrefs.SetString (gameManager.CHARACTER_SELECT_PREFS, characterName);
-			PersistentSingleton<MenuManager>.Instance.txtCompCharacterName.text = string.Empty + characterName;
+			PersistentSingleton<MenuManager>.Instance.txtCompCharacterName.text = characterName;
 
 			imageBtn.color = PersistentSingleton<MenuManager>.Instance.selectedColor;
 
@@ -72,7 +72,7 @@ namespace JumpUp
 		public void CheckForBtnActive ()
 		{
 			// Characters without a coin limit keep their editor state.
-			if (gameManager.coinLimitForCharacters.ContainsKey (string.Empty + characterName)) {
+			if (gameManager.coinLimitForCharacters.ContainsKey (characterName)) {
 				// Compares the current coin balance. Nothing is deducted, so the lock is
 				// recomputed from the balance on every call.
 				if (PlayerPrefs.GetInt (gameManager.COINS_AMOUNT_PREFS) < gameManager.coinLimitForCharacters [characterName]) {
